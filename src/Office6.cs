@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the office count in StatsManager matching the offices in the scene.
+/// </summary>
+public class Office6 : Building
+{
+    StatsManager statsManager;
+    GUI gui;
+
+    void Start()
+    {
+        statsManager = Camera.main.GetComponent<StatsManager>();
+        gui = Camera.main.GetComponent<GUI>();
+
+        statsManager.office6Amount++;
+    }
+
+    void OnDestroy()
+    {
+        statsManager.office6Amount--;
+    }
+}

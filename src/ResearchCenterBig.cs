@@ -1,0 +1,31 @@
+using System.Collections;
+using UnityEngine;
+
+public class ResearchCenterBig : Building
+{
+    StatsManager statsManager;
+    GUI gui;
+
+    // Use this for initialization
+    void Start()
+    {
+        statsManager = Camera.main.GetComponent<StatsManager>();
+        gui = Camera.main.GetComponent<GUI>();
+
+        StartCoroutine(AddResearchPoints());
+    }
+
+    /// <summary>
+    /// Adds the production rate every second for as long as the building exists; the rate is cast
+    /// to int.
+    /// </summary>
+    IEnumerator AddResearchPoints()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(1f);
+
+            statsManager.AddResearchPoints((int)statsManager.bigResearchCenter.resPointsProduction);
+        }
+    }
+}
