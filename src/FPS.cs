@@ -15,7 +15,7 @@ public class FPS : MonoBehaviour
     private IEnumerator Start()
     {
         style.normal.textColor = textColor;
-        GUI.depth = 2;
+        UnityEngine.GUI.depth = 2;
 
         while (true)
         {
@@ -39,7 +39,7 @@ public class FPS : MonoBehaviour
 
     private void OnGUI()
     {
-        GUI.Label(new Rect(5, 10, 100, 25), label, style);
+        UnityEngine.GUI.Label(new Rect(5, 10, 100, 25), label, style);
     }
 
 }

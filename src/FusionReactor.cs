@@ -141,7 +141,7 @@ public class FusionReactor : Building
     {
         // The life fraction drives the bar from 0 (empty) to 1 (full), and Lerp clamps it to that
         // range. At 0.5 the bar sits at x = -6.25 with scale (0.5, 1).
-        lifeTimebarTimer = (float)lifetime / statsManager.windTurbine.lifeTime;
+        lifeTimebarTimer = (float)lifetime / (float)statsManager.fusionReactor.lifeTime;
         barPosition = Vector2.Lerp(barStartPoint, barEndPoint, lifeTimebarTimer);
         barScale = Vector2.Lerp(Vector2.up, Vector2.one, lifeTimebarTimer);
         lifeBar.transform.localPosition = barPosition;

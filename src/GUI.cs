@@ -572,6 +572,12 @@ public class GUI : MonoBehaviour {
         prestidgePanelOpen = true;
     }
 
+    public void Prestige()
+    {
+        PlayerPrefs.SetInt("prestidge_load", 1);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+    }
+
     public void PrestigePanelHide()
     {
         prestidgePanelOpen = false;

@@ -73,7 +73,7 @@ public class SolarPanel : Building
 		while (true) {
 			if (lifetime > 0) {
 				spriteRenderer.color = activeColor;
-				for (int i = 0; i < plantManager.generators.Length; i++) {
+				for (int i = 0; i < plantManager.generators.Count; i++) {
 					if (plantManager.generators [i] != null) {
 						// Heat is split evenly per generator, e.g. 10 heat with 4 generators gives
 						// 2.5 each; generatorsAmount of 0 divides by zero.

@@ -444,12 +444,7 @@ public class StatsManager : MonoBehaviour
         savingScript.SaveFloat("OctopusBonus", octopusBonus);
         savingScript.SaveFloat("BannerBonus", bannerBonus);
 
-        // Writes the auto-replace flag only when the key already exists. Otherwise the flag is
-        // only reset to true in memory.
-        if (PlayerPrefs.HasKey("AutoReplaceSwitcher"))
-            savingScript.SaveInt("AutoReplaceSwitcher", (autoReplacing ? 1 : 0));
-        else
-            autoReplacing = true;
+        savingScript.SaveInt("AutoReplaceSwitcher", (autoReplacing ? 1 : 0));
 
         savingScript.SaveInt("MuteSound", (soundMuted ? 1 : 0));
 
@@ -1072,7 +1067,7 @@ public class StatsManager : MonoBehaviour
     /// Derives stats from levels: lifetime doubles per lifetime level and output grows by 1.5 per
     /// production level. For example, a wind turbine at lifetime level 3 lasts 5 × 2³ = 40.
     /// </summary>
-    void RecalculateBuildings()
+    public void RecalculateBuildings()
     {
 
         windTurbine.name = "WindTurbine";

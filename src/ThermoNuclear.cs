@@ -26,10 +26,7 @@ public class ThermoNuclear : Building
 	private Collider2D myCollider;
 	private Vector2 barEmptyPosition, barFullPosition;
 
-	/// <summary>
-	/// Setup happens in Start rather than Awake, so lifetime is only set once Start runs.
-	/// </summary>
-	void Start()
+	void Awake()
 	{
 		plantManager = GetComponent<UniversalPlantManager>();
 		statsManager = Camera.main.GetComponent<StatsManager>();
@@ -46,7 +43,10 @@ public class ThermoNuclear : Building
 
 		// Static event: OnDestroy must unsubscribe or a destroyed plant keeps receiving touches.
 		TouchEvents.OnTouch += OnTouch;
+	}
 
+	void Start ()
+	{
 		StartCoroutine (ExportHeat ());
 	}
 

@@ -26,7 +26,7 @@ public class Tokamak : Building
 	private Collider2D myCollider;
 	private Vector2 barEmptyPosition, barFullPosition;
 
-	void Start()
+	void Awake()
 	{
 		plantManager = GetComponent<UniversalPlantManager>();
 		statsManager = Camera.main.GetComponent<StatsManager>();
@@ -44,7 +44,10 @@ public class Tokamak : Building
 		// Static event: the unsubscribe in OnDestroy stops a destroyed plant from receiving
 		// touches.
 		TouchEvents.OnTouch += OnTouch;
+	}
 
+	void Start ()
+	{
 		StartCoroutine (ExportHeat ());
 	}
 
