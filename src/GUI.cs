@@ -731,97 +731,97 @@ public class GUI : MonoBehaviour {
             tempDouble = number / 1000000000000000;
             textToDisplay = "AA";
         }
-        else if (number > 1000000000000000000 && number < 1E+21)
+        else if (number >= 1000000000000000000 && number < 1E+21)
         {
             tempDouble = number / 1000000000000000000;
             textToDisplay = "AB";
         }
-        else if (number > 1E+21 && number < 1E+24)
+        else if (number >= 1E+21 && number < 1E+24)
         {
             tempDouble = number / 1E+21;
             textToDisplay = "AC";
         }
-        else if (number > 1E+24 && number < 1E+27)
+        else if (number >= 1E+24 && number < 1E+27)
         {
             tempDouble = number / 1E+24;
             textToDisplay = "AD";
         }
-        else if (number > 1E+27 && number < 1E+30)
+        else if (number >= 1E+27 && number < 1E+30)
         {
             tempDouble = number / 1E+27;
             textToDisplay = "AE";
         }
-        else if (number > 1E+30 && number < 1E+33)
+        else if (number >= 1E+30 && number < 1E+33)
         {
             tempDouble = number / 1E+30;
             textToDisplay = "AF";
         }
-        else if (number > 1E+33 && number < 1E+36)
+        else if (number >= 1E+33 && number < 1E+36)
         {
             tempDouble = number / 1E+33;
             textToDisplay = "AG";
         }
-        else if (number > 1E+36 && number < 1E+39)
+        else if (number >= 1E+36 && number < 1E+39)
         {
             tempDouble = number / 1E+36;
             textToDisplay = "AH";
         }
-        else if (number > 1E+39 && number < 1E+42)
+        else if (number >= 1E+39 && number < 1E+42)
         {
             tempDouble = number / 1E+39;
             textToDisplay = "AI";
         }
-        else if (number > 1E+42 && number < 1E+45)
+        else if (number >= 1E+42 && number < 1E+45)
         {
             tempDouble = number / 1E+42;
             textToDisplay = "AJ";
         }
-        else if (number > 1E+45 && number < 1E+48)
+        else if (number >= 1E+45 && number < 1E+48)
         {
             tempDouble = number / 1E+45;
             textToDisplay = "AK";
         }
-        else if (number > 1E+48 && number < 1E+51)
+        else if (number >= 1E+48 && number < 1E+51)
         {
             tempDouble = number / 1E+48;
             textToDisplay = "AL";
         }
-        else if (number > 1E+51 && number < 1E+54)
+        else if (number >= 1E+51 && number < 1E+54)
         {
             tempDouble = number / 1E+51;
             textToDisplay = "AM";
         }
-        else if (number > 1E+54 && number < 1E+57)
+        else if (number >= 1E+54 && number < 1E+57)
         {
             tempDouble = number / 1E+54;
             textToDisplay = "AN";
         }
-        else if (number > 1E+57 && number < 1E+60)
+        else if (number >= 1E+57 && number < 1E+60)
         {
             tempDouble = number / 1E+57;
             textToDisplay = "AO";
         }
-        else if (number > 1E+60 && number < 1E+63)
+        else if (number >= 1E+60 && number < 1E+63)
         {
             tempDouble = number / 1E+60;
             textToDisplay = "AP";
         }
-        else if (number > 1E+63 && number < 1E+66)
+        else if (number >= 1E+63 && number < 1E+66)
         {
             tempDouble = number / 1E+63;
             textToDisplay = "AQ";
         }
-        else if (number > 1E+66 && number < 1E+69)
+        else if (number >= 1E+66 && number < 1E+69)
         {
             tempDouble = number / 1E+66;
             textToDisplay = "AR";
         }
-        else if (number > 1E+69 && number < 1E+72)
+        else if (number >= 1E+69 && number < 1E+72)
         {
             tempDouble = number / 1E+69;
             textToDisplay = "AS";
         }
-        else if (number > 1E+72)
+        else if (number >= 1E+72)
         {
             tempDouble = 0;
             textToDisplay = "TOO MUCH";

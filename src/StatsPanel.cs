@@ -449,9 +449,9 @@ public class StatsPanel : MonoBehaviour {
 
         //RESEARCH CENTER 2
         rCen2LvlTxt.text = string.Format(STRING_STATS_LVL, IntegerSystem(statsManager.smallResearchCenter.productionlvl,true));
-        rCen2Prod.text = string.Format(STRING_STATS_PRODUCTION, IntegerSystem(statsManager.smallResearchCenter.resPointsProduction,true));
+        rCen2Prod.text = string.Format(STRING_STATS_PRODUCTION, IntegerSystem(statsManager.bigResearchCenter.resPointsProduction,true));
         rCen2AmoTxt.text = string.Format(STRING_STATS_YOUHAVE_BUILDINS, IntegerSystem(bigResCenAmt, false));
-        rCen2AllProdTxt.text = string.Format(STRING_STATS_TOTALPRODUCTION, IntegerSystem(bigResCenAmt * statsManager.smallResearchCenter.resPointsProduction,true));
+        rCen2AllProdTxt.text = string.Format(STRING_STATS_TOTALPRODUCTION, IntegerSystem(bigResCenAmt * statsManager.bigResearchCenter.resPointsProduction,true));
 
         //BATTERY
         batLvlTxt.text = string.Format(STRING_STATS_LVL, IntegerSystem(statsManager.battery.productionlvl,true));
@@ -706,97 +706,97 @@ public class StatsPanel : MonoBehaviour {
             tempDouble = number / 1e15;
             textToDisplay = "AA";
         }
-        else if (number > 1e18 && number < 1e21)
+        else if (number >= 1e18 && number < 1e21)
         {
             tempDouble = number / 1e18;
             textToDisplay = "AB";
         }
-        else if (number > 1e21 && number < 1e24)
+        else if (number >= 1e21 && number < 1e24)
         {
             tempDouble = number / 1e21;
             textToDisplay = "AC";
         }
-        else if (number > 1e24 && number < 1e27)
+        else if (number >= 1e24 && number < 1e27)
         {
             tempDouble = number / 1e24;
             textToDisplay = "AD";
         }
-        else if (number > 1e27 && number < 1e30)
+        else if (number >= 1e27 && number < 1e30)
         {
             tempDouble = number / 1e27;
             textToDisplay = "AE";
         }
-        else if (number > 1e30 && number < 1e33)
+        else if (number >= 1e30 && number < 1e33)
         {
             tempDouble = number / 1e30;
             textToDisplay = "AF";
         }
-        else if (number > 1e33 && number < 1e36)
+        else if (number >= 1e33 && number < 1e36)
         {
             tempDouble = number / 1e33;
             textToDisplay = "AG";
         }
-        else if (number > 1e36 && number < 1e39)
+        else if (number >= 1e36 && number < 1e39)
         {
             tempDouble = number / 1e36;
             textToDisplay = "AH";
         }
-        else if (number > 1e39 && number < 1e42)
+        else if (number >= 1e39 && number < 1e42)
         {
             tempDouble = number / 1e39;
             textToDisplay = "AI";
         }
-        else if (number > 1e42 && number < 1e45)
+        else if (number >= 1e42 && number < 1e45)
         {
             tempDouble = number / 1e42;
             textToDisplay = "AJ";
         }
-        else if (number > 1e45 && number < 1e48)
+        else if (number >= 1e45 && number < 1e48)
         {
             tempDouble = number / 1e45;
             textToDisplay = "AK";
         }
-        else if (number > 1e48 && number < 1e51)
+        else if (number >= 1e48 && number < 1e51)
         {
             tempDouble = number / 1e48;
             textToDisplay = "AL";
         }
-        else if (number > 1e51 && number < 1e54)
+        else if (number >= 1e51 && number < 1e54)
         {
             tempDouble = number / 1e51;
             textToDisplay = "AM";
         }
-        else if (number > 1e54 && number < 1e57)
+        else if (number >= 1e54 && number < 1e57)
         {
             tempDouble = number / 1e54;
             textToDisplay = "AN";
         }
-        else if (number > 1e57 && number < 1e60)
+        else if (number >= 1e57 && number < 1e60)
         {
             tempDouble = number / 1e57;
             textToDisplay = "AO";
         }
-        else if (number > 1e60 && number < 1e63)
+        else if (number >= 1e60 && number < 1e63)
         {
             tempDouble = number / 1e60;
             textToDisplay = "AP";
         }
-        else if (number > 1e63 && number < 1e66)
+        else if (number >= 1e63 && number < 1e66)
         {
             tempDouble = number / 1e63;
             textToDisplay = "AQ";
         }
-        else if (number > 1e66 && number < 1e69)
+        else if (number >= 1e66 && number < 1e69)
         {
             tempDouble = number / 1e66;
             textToDisplay = "AR";
         }
-        else if (number > 1e69 && number < 1e72)
+        else if (number >= 1e69 && number < 1e72)
         {
             tempDouble = number / 1e69;
             textToDisplay = "AS";
         }
-        else if (number > 1e72)
+        else if (number >= 1e72)
         {
             tempDouble = 0;
             textToDisplay = "TOO MUCH";
