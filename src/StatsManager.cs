@@ -600,6 +600,8 @@ public class StatsManager : MonoBehaviour
                 power += lastgamePowerGain * secondsDifference / 4;
             }
         }
+        // Stored power is held in tempPower, which the conversion loop copies into power.
+        tempPower = power;
         if (researchPoints < 0)
             researchPoints = 0;
 
