@@ -35,7 +35,7 @@ public class TouchEvents : MonoBehaviour
 
 	private float cameraMinSize = 231.26f, cameraMaxSize = 640.16f;
 	private bool zooming;
-	int touches;
+	int touches = 1;
 
 	void Awake()
 	{
