@@ -32,6 +32,7 @@ public static class Game
         EngineHost.Reset();
         EngineHost.Print = print;
         ResetGameStatics();
+        CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo(Scene.DeviceLanguage);
         Directory.CreateDirectory(dataFolder);
         EngineHost.DataFolder = Path.GetFullPath(dataFolder);
         EngineHost.ResourcesFolder = resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources");

@@ -36,6 +36,9 @@ public static class Scene
     public static readonly (int x, int y) DragonCell = (-7, 16);
     public static readonly (int x, int y) OctopusCell = (8, 16);
 
+    /// <summary>The phone's language (the device culture SmartLocalization offers on first start).</summary>
+    public const string DeviceLanguage = "en";
+
     /// <summary>Camera: start position, zoom and the borders TouchEvents keeps it in (the map's edges).</summary>
     public static readonly Vector3 CameraStart = new Vector3(0, 0, -10);
     public const float CameraSize = 231.26f;
