@@ -35,6 +35,5 @@ namespace GooglePlayGames.BasicApi
     // src only imports this namespace; the plugin's client configuration lives here.
     public class PlayGamesClientConfiguration
     {
-        public static readonly PlayGamesClientConfiguration DefaultConfiguration = new PlayGamesClientConfiguration();
     }
 }

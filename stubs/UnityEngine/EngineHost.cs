@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double due)> destroys = new List<(Object, double)>();
         internal static long componentSeq;
         internal static int deferAwake;
-        internal static bool sceneLoadRequested, inFrame;
+        internal static bool sceneLoadRequested;
         internal static double time, realTime;
         internal static float deltaTime, timeScale = 1f;
         internal static int frameCount;
@@ -57,7 +57,6 @@ namespace UnityEngine
         public static void Frame()
         {
             if (sceneLoadRequested) LoadScene();
-            inFrame = true;
             try
             {
                 realTime += FrameSeconds;
@@ -104,7 +103,6 @@ namespace UnityEngine
             }
             finally
             {
-                inFrame = false;
                 Input.touchList = Array.Empty<Touch>();
                 Input.keysDown.Clear();
             }
@@ -134,7 +132,7 @@ namespace UnityEngine
             foreach (var go in objects) go.destroyed = true;
             foreach (var c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
-            deferAwake = 0; sceneLoadRequested = false; inFrame = false; QuitRequested = false;
+            deferAwake = 0; sceneLoadRequested = false; QuitRequested = false;
             time = realTime = 0; deltaTime = 0; timeScale = 1f; frameCount = 0;
             Input.touchList = Array.Empty<Touch>(); Input.keysDown.Clear(); Input.mousePos = Vector3.zero;
             PlayerPrefs.Unload();

@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public static float time => (float)EngineHost.time;
         public static float deltaTime => EngineHost.deltaTime;
-        public static float unscaledTime => (float)EngineHost.realTime;
-        public static float unscaledDeltaTime => EngineHost.FrameSeconds;
         public static float realtimeSinceStartup => (float)EngineHost.realTime;
         public static float timeScale { get => EngineHost.timeScale; set => EngineHost.timeScale = value; }
         public static int frameCount => EngineHost.frameCount;
@@ -24,18 +22,15 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
@@ -56,29 +51,15 @@ namespace UnityEngine
         public static Touch[] touches => (Touch[])touchList.Clone();
         public static Vector3 mousePosition => mousePos;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool touchSupported => true;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-        French, German, Greek, Hebrew, Hungarian = 18, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-        Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-        ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
         public static string persistentDataPath => EngineHost.DataFolder;
-        public static string dataPath => AppContext.BaseDirectory;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static string version => "1.0";
         public static void OpenURL(string url) => EngineHost.Print("OpenURL " + url);
         public static void Quit()
         {
@@ -90,12 +71,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>PlayerPrefs in one readable file, DataFolder/prefs.txt: "key\ttype\tvalue" lines (type i, f or s; \ \t \n escaped). Loaded on first use, written on every change.</summary>
@@ -162,24 +139,19 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point, Bilinear }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
@@ -191,7 +163,6 @@ namespace UnityEngine
         /// <summary>Plain: the screen is blank, so the texture stays blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         /// <summary>A real PNG of the texture's size; every pixel black (opaque where there is alpha).</summary>
         public byte[] EncodeToPNG()
@@ -245,12 +216,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            new Sprite { texture = texture, name = texture != null ? texture.name : "" };
     }
 
     /// <summary>Loads from EngineHost.ResourcesFolder: TextAsset from text files, Texture2D and Sprite from PNG files (size from the PNG header).</summary>
@@ -261,7 +229,6 @@ namespace UnityEngine
         static readonly string[] imageExt = { ".png", ".jpg", ".jpeg" };
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (cache.TryGetValue((path, type), out var hit) && hit) return hit;
@@ -299,18 +266,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name => "Main";
-        public int buildIndex => 0;
-        public bool isLoaded => true;
-    }
-
     /// <summary>The game has one scene: loading it destroys the scene and has the host build it again, at the end of the frame.</summary>
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => EngineHost.sceneLoadRequested = true;
-        public static void LoadScene(string sceneName) => EngineHost.sceneLoadRequested = true;
-        public static Scene GetActiveScene() => new Scene();
     }
 }

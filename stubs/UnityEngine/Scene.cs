@@ -11,8 +11,7 @@ namespace UnityEngine
         internal static Camera mainCache;
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor;
+        public float nearClipPlane = 0.3f;
 
         public static Camera main
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public float aspect => (float)pixelWidth / pixelHeight;
         float UnitsPerPixel => 2f * orthographicSize / pixelHeight;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -47,7 +45,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal virtual bool Contains(Vector2 p) => false;
     }
 
@@ -71,68 +68,36 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
-        public Transform transform => null;
     }
 
     /// <summary>There are no 3D colliders: nothing is ever hit.</summary>
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
     }
 
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
-        public bool enabled = true;
-        public Material material;
-        public int sortingOrder;
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
-
-    public class Shader : Object { }
-
     public class Material : Object
     {
-        public Color color = Color.white;
-        public Shader shader;
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; shader = source.shader; }
         public bool SetPass(int pass) => true;
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     /// <summary>Plays are records printed through EngineHost.Print.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool mute, loop, playOnAwake = true;
-        public bool isPlaying { get; private set; }
+        public bool mute;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (!enabled || !gameObject.activeInHierarchy || mute) return;
             EngineHost.Print("Sound " + ClipName(clip));
         }
-        public void Play()
-        {
-            if (!enabled || !gameObject.activeInHierarchy) return;
-            isPlaying = true;
-            if (!mute) EngineHost.Print("Sound " + ClipName(clip));
-        }
-        public void Stop() => isPlaying = false;
         static string ClipName(AudioClip c) => IsNull(c) ? "(no clip)" : c.name;
     }
 
@@ -140,28 +105,22 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1f;
         public void SetTrigger(string name)
         {
             EngineHost.Print("Animator " + gameObject.name + " SetTrigger " + name);
         }
-        public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value)
         {
             if (parameters.TryGetValue(name, out var old) && old is bool b && b == value) return;
             parameters[name] = value;
             EngineHost.Print("Animator " + gameObject.name + " SetBool " + name + " " + value);
         }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
     }
 
     /// <summary>Play and Stop are printed through EngineHost.Print; isPlaying lasts until Stop.</summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
         public void Play() => Play(true);
         public void Play(bool withChildren)
         {
@@ -178,30 +137,23 @@ namespace UnityEngine
     /// <summary>Immediate-mode lines: the vertices of the frame's lines are kept in GL.vertices (cleared each frame before OnPostRender).</summary>
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+        public const int LINES = 1;
         public static readonly List<Vector3> vertices = new List<Vector3>();
-        public static UnityEngine.Color color { get; private set; } = UnityEngine.Color.white;
         public static void Begin(int mode) { }
         public static void End() { }
-        public static void Color(UnityEngine.Color c) => color = c;
+        public static void Color(UnityEngine.Color c) { }
         public static void Vertex3(float x, float y, float z) => vertices.Add(new Vector3(x, y, z));
-        public static void Vertex(Vector3 v) => vertices.Add(v);
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
     }
 
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture2D background;
     }
 
     public class GUIStyle
     {
         public GUIStyleState normal = new GUIStyleState();
-        public int fontSize;
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { normal = new GUIStyleState { textColor = other.normal.textColor }; fontSize = other.fontSize; }
     }
 
     /// <summary>Immediate-mode GUI: the labels drawn in the last OnGUI pass are kept in GUI.labels.</summary>
@@ -209,8 +161,6 @@ namespace UnityEngine
     {
         public static readonly List<string> labels = new List<string>();
         public static int depth { get; set; }
-        public static Color color { get; set; } = UnityEngine.Color.white;
-        public static void Label(Rect position, string text) => labels.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
     }
 
@@ -232,37 +182,24 @@ namespace UnityEngine
         }
         public static SocialPlatforms.ILocalUser localUser => Active.localUser;
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
     }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
-
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
-        void ShowLeaderboardUI();
     }
 
     public class LocalUser : ILocalUser
     {
-        public string userName => "Player";
-        public string id => "0";
-        public bool authenticated { get; private set; }
-        public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
+        public void Authenticate(Action<bool> callback) { callback?.Invoke(true); }
     }
 
     /// <summary>Plain stand-in: signs in at once; scores and the leaderboard are printed.</summary>
@@ -275,6 +212,5 @@ namespace UnityEngine.SocialPlatforms
             EngineHost.Print("Social: score " + score + " reported to " + board);
             callback?.Invoke(true);
         }
-        public void ShowLeaderboardUI() => EngineHost.Print("Social: leaderboard UI shown");
     }
 }
