@@ -891,7 +891,7 @@ public class StatsManager : MonoBehaviour
         office3.name = "Office3";
         office3.productionlvl = 0;
         office3.price = 550000000;
-        office3.powerConversion = 200 * prestidgeMultiplier;
+        office3.powerConversion = 2500 * prestidgeMultiplier;
 
         office4.name = "Office4";
         office4.productionlvl = 0;

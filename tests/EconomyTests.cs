@@ -331,6 +331,9 @@ public class EconomyTests : GameTest
         Assert.Equal(10, Stats.money);                         // sold 10, the rest clipped to the cap
         Assert.Equal(400, Stats.tempPower);
         Assert.Equal("400.00/400.00", Get<GUI>().powerText.text);
+        double office3 = Stats.office3.powerConversion;
+        Stats.RecalculateBuildings();                          // a loaded game's offices sell as a new game's
+        Assert.Equal(office3, Stats.office3.powerConversion);
         Run("wait 1");
         Assert.Equal(20, Stats.money);
         Assert.Equal(390, Stats.tempPower);
