@@ -27,10 +27,8 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        // Test switches: AdAvailable = false makes IsAvailable false (no ad to show);
-        // StopShort = true makes Show report "incentivized_result_incomplete" instead of complete.
+        // Test switch: AdAvailable = false makes IsAvailable false (no ad to show).
         public static bool AdAvailable = true;
-        public static bool StopShort = false;
 
         static bool fetched;
         static AdDisplayListener listener;
@@ -60,9 +58,9 @@ namespace Heyzap
                 Report("failed");
                 return;
             }
-            EngineHost.Print("Heyzap: incentivized ad shown" + (StopShort ? " (stopped short)" : " (watched)"));
+            EngineHost.Print("Heyzap: incentivized ad shown (watched)");
             Report("show");
-            Report(StopShort ? "incentivized_result_incomplete" : "incentivized_result_complete");
+            Report("incentivized_result_complete");
             Report("hide");
         }
 

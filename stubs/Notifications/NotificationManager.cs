@@ -6,7 +6,6 @@ namespace Assets.SimpleAndroidNotifications
 {
     public enum NotificationIcon
     {
-        Bell,
         Event
     }
 
@@ -14,7 +13,7 @@ namespace Assets.SimpleAndroidNotifications
     {
         static int lastId;
 
-        public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Bell)
+        public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
         {
             lastId++;
             EngineHost.Print("Notification scheduled in " + delay.TotalHours + " h: " + title + " - " + message);

@@ -64,7 +64,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public GameObject gameObject => this;
         public string tag { get => tagValue; set => tagValue = value ?? "Untagged"; }
-        public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && active && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
         public bool CompareTag(string t) => tagValue == t;

@@ -139,7 +139,6 @@ namespace UnityEngine
             Resources.cache.Clear();
             Camera.mainCache = null;
             EventSystems.EventSystem.current = null;
-            Social.Active = null;
             GL.vertices.Clear(); GUI.labels.Clear();
         }
 
@@ -414,7 +413,7 @@ namespace UnityEngine
             {
                 GameObject CopyObject(GameObject src, Transform newParent)
                 {
-                    var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+                    var g = new GameObject(src.name) { tag = src.tag };
                     g.active = src.active;
                     map[src] = g;
                     if (src.tr is RectTransform) g.AddComponent<RectTransform>();

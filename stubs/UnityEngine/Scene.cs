@@ -44,7 +44,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
         internal virtual bool Contains(Vector2 p) => false;
     }
 
@@ -53,7 +52,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
         internal override bool Contains(Vector2 p)
         {
-            Vector2 c = (Vector2)transform.position + offset;
+            Vector2 c = transform.position;
             return Math.Abs(p.x - c.x) <= size.x / 2 && Math.Abs(p.y - c.y) <= size.y / 2;
         }
     }
@@ -91,11 +90,10 @@ namespace UnityEngine
     /// <summary>Plays are records printed through EngineHost.Print.</summary>
     public class AudioSource : Behaviour
     {
-        public bool mute;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
-            if (!enabled || !gameObject.activeInHierarchy || mute) return;
+            if (!enabled || !gameObject.activeInHierarchy) return;
             EngineHost.Print("Sound " + ClipName(clip));
         }
         static string ClipName(AudioClip c) => IsNull(c) ? "(no clip)" : c.name;
@@ -171,15 +169,11 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    /// <summary>Social API front: the active platform (set by the Google Play Games stand-in) or a local one that signs in and prints.</summary>
+    /// <summary>Social API front: a local platform that signs in and prints.</summary>
     public static class Social
     {
         static SocialPlatforms.ISocialPlatform local;
-        public static SocialPlatforms.ISocialPlatform Active
-        {
-            get => local ??= new SocialPlatforms.LocalPlatform();
-            set => local = value;
-        }
+        public static SocialPlatforms.ISocialPlatform Active => local ??= new SocialPlatforms.LocalPlatform();
         public static SocialPlatforms.ILocalUser localUser => Active.localUser;
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
     }
