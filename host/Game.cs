@@ -2,6 +2,7 @@
 // presses, printing the HUD after each. Everything goes out through EngineHost.Print.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -239,7 +240,12 @@ public static class Game
         return t;
     }
 
-    /// <summary>`show`: the camera, then every active, non-empty text of the scene with its object's name.</summary>
+    /// <summary>
+    /// `show`: the camera, every active, non-empty text of the scene with its object's name, then what the
+    /// screen shows without a text: the OnGUI labels and grid lines of the last frame, the active objects with
+    /// no text that the game's managers hold (and show or hide), each active UI image's picture, and each
+    /// building or explosion on the map with its cell.
+    /// </summary>
     public static void Show()
     {
         var cam = Camera.main;
@@ -250,6 +256,25 @@ public static class Game
         foreach (var t in Scene.Texts)
             if (t != null && t.gameObject.activeInHierarchy && t.enabled && !string.IsNullOrEmpty(t.text))
                 Print("  " + t.gameObject.name + ": " + t.text.Replace("\n", " / "));
+        foreach (var label in UnityEngine.GUI.labels)
+            Print("  (label) " + label);
+        Print("  (grid lines) " + GL.vertices.Count / 2);
+        var live = new HashSet<GameObject>(UnityEngine.Object.FindObjectsOfType<GameObject>());
+        var held = Scene.Components.Values.Where(c => c != null && c.gameObject == Scene.MainCamera)
+            .SelectMany(c => c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Select(f => f.GetValue(c)))
+            .SelectMany(v => v is GameObject go ? new[] { go } : v is IEnumerable list ? list.OfType<GameObject>() : Enumerable.Empty<GameObject>())
+            .Where(go => live.Contains(go) && go != Scene.MainCamera && go.GetComponent<TMPro.TextMeshProUGUI>() == null && go.GetComponent<Animator>() == null)
+            .Distinct().ToList();
+        Print("  (shown) " + string.Join(", ", held.Where(go => go.GetComponent<SpriteRenderer>() == null).Select(go => go.name)));
+        foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>())
+            if (image.enabled && image.sprite != null)
+                Print("  (image) " + image.gameObject.name + ": " + EngineHost.AssetPath(image.sprite));
+        foreach (var o in held.Where(go => go.GetComponent<SpriteRenderer>() != null)
+            .Concat(UnityEngine.Object.FindObjectsOfType<Building>().Select(b => b.gameObject))
+            .Concat(UnityEngine.Object.FindObjectsOfType<Explosion_Controller>().Select(e => e.gameObject)).Distinct())
+            Print("  (map) " + o.name.Replace("(Clone)", "") + " at cell (" + Math.Round((o.transform.position.x + Scene.Cell / 2) / Scene.Cell)
+                + ", " + Math.Round((o.transform.position.y + Scene.Cell / 2) / Scene.Cell) + ")");
     }
 
     /// <summary>The HUD line: money, power (stored/capacity), research, each with its gain per second.</summary>

@@ -211,6 +211,7 @@ public static class Scene
         var octopusOfferButton = ButtonObj("OctopusNewOfferButton", octopusNewOffer);
         var dragonNewOffer = Obj("DragonNewOfferPanel", hud);
         var dragonNoOffer = Obj("DragonNoOfferPanel", hud);
+        var dragonOfferButton = ButtonObj("DragonNewOfferButton", dragonNewOffer);
         var shareButton = ButtonObj("ShareButton", hud);
         var shareImage = Add<Image>(shareButton);
 
@@ -240,11 +241,14 @@ public static class Scene
         var octopusOfferPanel = Panel("OctopusOfferPanel", canvas);
         var dragonOfferPanel = Panel("DragonOfferPanel", canvas);
 
-        // Localized labels: language name and flag on the more panel, the logo on the help panel
+        // Localized labels: language name and flag on the more panel, the logo on the help panel and
+        // the screenshot's own logo (hidden until a share)
         Add<LocalizedLanguageName>(Text("LanguageName", morePage1).gameObject);
         Add<FlagImageManager>(ImageObj("Flag", morePage1));
-        var logo = ImageObj("Logo", helpPanel);
-        Add<LocalizedTexture>(logo).localizedKey = LogoTextureKey;
+        Add<LocalizedTexture>(ImageObj("Logo", helpPanel)).localizedKey = LogoTextureKey;
+        var shareLogo = ImageObj("ShareLogo", canvas);
+        Add<LocalizedTexture>(shareLogo).localizedKey = LogoTextureKey;
+        shareLogo.SetActive(false);
 
         // ---------------- World ----------------
         var gridGO = Obj("Grid");
@@ -479,6 +483,7 @@ public static class Scene
         dragon.newOfferPanel = dragonNewOffer;
         dragon.noNewOfferPanel = dragonNoOffer;
         dragon.actualOfferPanel = dragonOfferPanel;
+        Wire(dragonOfferButton, "Dragon.ShowOffer", () => dragon.ShowOffer());
 
         // Ads
         ads.publisher = "host-publisher";
@@ -507,7 +512,7 @@ public static class Scene
         screenshot.message = "";
         screenshot.gameOverScreen = Obj("GameOverScreen", canvas);
         screenshot.background = Obj("Background", canvas);
-        screenshot.logo = logo;
+        screenshot.logo = shareLogo;
         screenshot.wc_1 = Obj("WC1", canvas);
         screenshot.wc_2 = Obj("WC2", canvas);
         screenshot.wc_3 = Obj("WC3", canvas);

@@ -141,7 +141,9 @@ public class DeviceTests : GameTest
         Assert.True(WasPrinted("EXTRA_STREAM, android.net.Uri.parse(file://" + png + ")"));
         Assert.True(WasPrinted("currentActivity.startActivity(android.content.Intent)"));
         Assert.True(Get<SaveScreenshot>().buttonShare.enabled);  // the share view is undone
-        Assert.False(Scene.Objects["Logo"].activeSelf);
+        Assert.True(Scene.Objects["Logo"].activeSelf);                // the help panel keeps its logo
+        Assert.Equal("IMAGE_LOGO", Image("ShareLogo").sprite.name);   // the share's own logo, hidden again
+        Assert.False(Scene.Objects["ShareLogo"].activeSelf);
         Assert.True(Scene.Objects["Background"].activeSelf);
     }
 

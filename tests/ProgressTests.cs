@@ -203,8 +203,10 @@ public class ProgressTests : GameTest
 
         Pay("RemoveBanner");
         Assert.False(Active("DragonNewOfferPanel"));
-        Run("tap -7 16");
+        Run("click Dragon.ShowOffer", "tap -7 16", "show");  // the offer button is hidden with its panel
+        Assert.Single(Printed, l => l.Contains("SetTrigger Show") && l.Contains("DragonOfferPanel"));
         Assert.True(Active("DragonNoOfferPanel"));
+        Assert.Contains(Printed, l => l.StartsWith("  (shown) ") && l.Contains("DragonNoOfferPanel"));
         Run("wait 2.5");
         Assert.True(Active("DragonNoOfferPanel"));
         Run("wait 0.6");

@@ -48,6 +48,14 @@ namespace UnityEngine
             AwakeAll(components.ToList());
         }
 
+        /// <summary>The Resources path an image was loaded from (a sprite made from a loaded texture: the texture's), else its name.</summary>
+        public static string AssetPath(Sprite sprite)
+        {
+            foreach (var kv in Resources.cache)
+                if (kv.Value == sprite || kv.Value == sprite.texture) return kv.Key.Item1;
+            return sprite.name;
+        }
+
         public static void MarkPrefab(GameObject go)
         {
             go.isPrefab = true;
