@@ -244,7 +244,7 @@ public static class Game
     /// `show`: the camera, every active, non-empty text of the scene with its object's name, then what the
     /// screen shows without a text: the OnGUI labels and grid lines of the last frame, the active objects with
     /// no text that the game's managers hold (and show or hide), each active UI image's picture, and each
-    /// building or explosion on the map with its cell.
+    /// building, explosion and held world object (frames, the octopus) on the map with its cell.
     /// </summary>
     public static void Show()
     {
