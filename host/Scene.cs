@@ -560,13 +560,16 @@ public static class Scene
         return c;
     }
 
-    /// <summary>A panel: a UI object with the Animator its triggers go to.</summary>
-    static GameObject Panel(string name, GameObject parent)
+    /// <summary>A named object with one component of type T.</summary>
+    static GameObject Obj<T>(string name, GameObject parent) where T : Component
     {
         var go = Obj(name, parent);
-        Add<Animator>(go);
+        Add<T>(go);
         return go;
     }
+
+    /// <summary>A panel: a UI object with the Animator its triggers go to.</summary>
+    static GameObject Panel(string name, GameObject parent) => Obj<Animator>(name, parent);
 
     static TextMeshProUGUI Text(string name, GameObject parent)
     {
@@ -583,19 +586,9 @@ public static class Scene
         return list;
     }
 
-    static GameObject ButtonObj(string name, GameObject parent)
-    {
-        var go = Obj(name, parent);
-        Add<Button>(go);
-        return go;
-    }
+    static GameObject ButtonObj(string name, GameObject parent) => Obj<Button>(name, parent);
 
-    static GameObject ImageObj(string name, GameObject parent)
-    {
-        var go = Obj(name, parent);
-        Add<Image>(go);
-        return go;
-    }
+    static GameObject ImageObj(string name, GameObject parent) => Obj<Image>(name, parent);
 
     /// <summary>A world object of one cell with a sprite and a collider (tappable).</summary>
     static GameObject WorldObj(string name, (int x, int y) cell)
