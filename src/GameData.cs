@@ -160,6 +160,13 @@ public class GameData : MonoBehaviour {
                 }
             }
         }
+        else if (File.Exists(SaveNormalPath()) || File.Exists(SaveNormalCopyPath()) || File.Exists(SaveOnQuitPath()))
+        {// only some of the saves exist: load from whichever reads
+            if (!LoadFromNormal() && !LoadFromCopy() && !LoadFromOnQuit())
+            {
+                GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, "PROBLEM Z ODCZYTEM ZAPISU z " + Application.persistentDataPath);
+            }
+        }
         
         dataLoaded = true;
         if (unlockedTechs.Length == 27 || unlockedTechs.Length == 31) {

@@ -165,7 +165,7 @@ public class GiftSystem : MonoBehaviour
         {
             particleSys.Stop();
         }
-        if (timer == 120f)
+        if (timer == 120f && giftTapped)
         {
             giftButton.interactable = false;
             giftAvailable = false;

@@ -88,6 +88,12 @@ public class EconomyTests : GameTest
         Restart();                                             // the next save carries it on in the new format
         Assert.True(PlayerPrefs.HasKey(GameData.NEW_SAVE_KEY));
         Assert.IsType<Office1>(At(3, 1));
+
+        Game.End();                                            // only gameData.dat left: it still loads
+        PlayerPrefs.DeleteKey(GameData.NEW_SAVE_KEY);
+        File.Delete(Path.Combine(DataFolder, "gameDataQuit.dat"));
+        Game.Start(DataFolder);
+        Assert.IsType<Office1>(At(3, 1));
     }
 
     [Fact]
@@ -102,6 +108,7 @@ public class EconomyTests : GameTest
         Run("click GiftSystem.ClosePanel");
         Assert.Equal(120f, PlayerPrefs.GetFloat("GiftSeconds"));   // saved with the new timer
         double prize = Stats.money;
+        Run("click GiftSystem.OpenPanel", "click GiftSystem.ClosePanel");   // closed again at once: still one countdown
         Run("wait 60", "click GiftSystem.OpenPanel", "click GiftSystem.TapOnGift");
         Assert.Equal(prize, Stats.money);
         Run("wait 61", "click GiftSystem.TapOnGift");
@@ -213,6 +220,13 @@ public class EconomyTests : GameTest
         Assert.True(WasPrinted("Sound delete"));
         Run("click GUI.DeleteMode");
         Assert.Empty(Serializer.LoadfromPlayerPrefs<NewPlayerData>(GameData.NEW_SAVE_KEY).buildingsSerializable);
+
+        Stats.money = 10;
+        Build(0, 1, 1);                                        // the bonus reset removes every building
+        Assert.Single(GameData.data.buildingsScripts);
+        Run("click BuildingSystem.BonusResetBuildings", "wait 0.2");
+        Assert.Empty(GameData.data.buildingsScripts);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), o => o.name == "WindPlant_Tile(Clone)");
     }
 
     [Fact]
