@@ -132,8 +132,11 @@ public class MapUnlockSystem : MonoBehaviour
        
 
             // Closing the panel sets currentAreaNumber back to -1, so it must come after the price
-            // and flag are used.
-            ExitUnlockAreaPanel();
+            // and flag are used. Area 8 was chosen on its own panel.
+            if (currentAreaNumber == 8)
+                ExitSpecialAreaPanel();
+            else
+                ExitUnlockAreaPanel();
             CheckUnlockedAreas();
 
             Save();

@@ -44,7 +44,9 @@ public class RewardedAdsController : MonoBehaviour
     {
         moreProductionIcon.SetActive(false);
 
-        statsManager.teslaTimer = Random.Range(60f, 90f);
+        // A timer still running from the last game goes on; else a new one is drawn.
+        if (statsManager.teslaTimer <= 0)
+            statsManager.teslaTimer = Random.Range(60f, 90f);
 
         StartCoroutine(MoreProductionCoroutine());
         StartCoroutine(TeslaBonusCoroutine());

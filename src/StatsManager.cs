@@ -540,6 +540,7 @@ public class StatsManager : MonoBehaviour
         lastgameResearchGain = savingScript.LoadDouble("ResearchGain");
         moreProductionTimer = savingScript.LoadFloat("MoreProductionTimer");
         moneyCoef = savingScript.LoadFloat("MoneyCoef");
+        teslaTimer = savingScript.LoadFloat("TeslaTimer");
 
         octopusBonus = savingScript.LoadFloat("OctopusBonus");
         bannerBonus = savingScript.LoadFloat("BannerBonus");

@@ -66,6 +66,13 @@ public class ProgressTests : GameTest
         Assert.False(Active("Area0Cover"));
         Assert.True(Active("Area1Cover"));
         Assert.NotNull(Get<BuildingSystem>().buildingsPos[new Vector2(5, 1)]);
+
+        Stats.money = 5e60;                                    // the special area paid with money closes its own panel
+        Printed.Clear();
+        Run("click MapUnlockSystem.UnlockSpecialArea", "click MapUnlockSystem.UnlockAreaByMoney");
+        Assert.Equal(1, Get<MapUnlockSystem>().unlockedAreas[8]);
+        Assert.True(Triggered("UnlockSpecialAreaPanel", "Hide"));
+        Assert.False(Triggered("UnlockAreaPanel", "Hide"));
     }
 
     [Fact]
@@ -133,6 +140,7 @@ public class ProgressTests : GameTest
 
         // the more-production offer (step 7, read at start)
         Restart();
+        Assert.InRange(Stats.teslaTimer, 200, 300);            // the Tesla timer goes on after a restart
         Assert.True(Active("MoreProductionIcon"));
         Run("click RewardedAdsController.MoreProductionIcon", "click RewardedAdsController.MoreProductionPanelYes");
         Assert.True(Triggered("MoreProductionPanel", "Show"));
