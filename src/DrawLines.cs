@@ -13,8 +13,8 @@ public class DrawLines : MonoBehaviour
     {
         if (gui.buildMode)
         {
-            GL.Begin(GL.LINES);
             lineMat.SetPass(0);
+            GL.Begin(GL.LINES);
             GL.Color(lineColor);
             // Draws cell borders every 32 units, matching the grid cell size, only while build
             // mode is on.

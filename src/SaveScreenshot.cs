@@ -53,12 +53,14 @@ public class SaveScreenshot : MonoBehaviour {
 		screenTexture.Apply(); //Apply
 
 		byte[] dataToSave = screenTexture.EncodeToPNG(); //encode them to a png
+		Destroy(screenTexture);
 
 		// The name has one-second resolution, so two captures within the same second write to the
 		// same file.
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png"); //Create the path to save
 		File.WriteAllBytes(destination, dataToSave); //Save it
 
+		try {
 		if (!Application.isEditor) //If we are not in editor
 		{
 			//Create the intent and it's params
@@ -72,16 +74,16 @@ public class SaveScreenshot : MonoBehaviour {
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "I'm playing Reactor game now, 10/10 best game ever  " );
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "I'm playing Reactor game now, 10/10 best game ever  " );
 			// This second setType replaces the earlier "text/plain", so the intent goes out typed
-			// as image/jpeg.
-			intentObject.Call <AndroidJavaObject>("setType", "image/jpeg");
+			// as image/png.
+			intentObject.Call <AndroidJavaObject>("setType", "image/png");
 
 			//Create the currentActivity and we call startActivity
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
 			currentActivity.Call ("startActivity", intentObject);
 			}
-
-		// Reset runs in the editor as well, where no intent is sent.
+		} finally {
+		// Reset runs in the editor as well, where no intent is sent, and when the share throws.
 		androidCapture = false;
 		gameOverScreen.SetActive (true);
 		background.SetActive (true);
@@ -91,5 +93,6 @@ public class SaveScreenshot : MonoBehaviour {
 		wc_2.SetActive (true);
 		wc_3.SetActive (true);
 		wc_4.SetActive (true);
+		}
 		}
 	}

@@ -21,7 +21,7 @@ public class SocialPlatforms : MonoBehaviour
     {
         Social.localUser.Authenticate(success =>
         {
-            socialLogged = true;
+            socialLogged = success;
         });
     }
 
@@ -46,7 +46,7 @@ public class SocialPlatforms : MonoBehaviour
             Social.localUser.Authenticate(success =>
             {
                 Debug.Log("onProcessAuthentication: " + success);
-                socialLogged = true;
+                socialLogged = success;
             }
             );
         }

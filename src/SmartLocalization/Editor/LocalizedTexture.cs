@@ -45,6 +45,8 @@ namespace SmartLocalization.Editor
 			if (image != null)
 			{
 				var imageTexture = LanguageManager.Instance.GetTexture(localizedKey) as Texture2D;
+				if (imageTexture == null)
+					return;
 				imageTexture.filterMode = FilterMode.Point;
 				image.sprite = Sprite.Create(imageTexture, new Rect(0,0, imageTexture.width, imageTexture.height), new Vector2(0.5f, 0.5f));
 			}
