@@ -117,6 +117,12 @@ public class BuildGUI : MonoBehaviour
         StatsManager.languageManager.OnChangeLanguage += SetupLocalizedText;
     }
 
+    void OnDestroy()
+    {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= SetupLocalizedText;
+    }
+
     /// <summary>
     /// The parameter is there only to match the language change event; the static manager is used
     /// instead.

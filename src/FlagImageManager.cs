@@ -23,6 +23,12 @@ public class FlagImageManager : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+    }
+
     void OnChangeLanguage(LanguageManager languageManager)
     {
 

@@ -31,9 +31,7 @@ public class Serializer
 
 	public static void SavetoFile<T> (string filename, T data) where T: class
 	{
-		// OpenWrite does not truncate, so writing shorter data over a longer file leaves old
-		// trailing bytes.
-		using (Stream s = File.OpenWrite (filename)) {
+		using (Stream s = File.Create (filename)) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Serialize (s, data);
 		}

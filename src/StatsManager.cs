@@ -249,6 +249,12 @@ public class StatsManager : MonoBehaviour
         Debug.Log("on language changed to " + languageManager.CurrentlyLoadedCulture.languageCode);
     }
 
+    void OnDestroy()
+    {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= OnLanguageChanged;
+    }
+
 
     /// <summary>
     /// Order matters: the prestige multiplier must be final before DeclareBuildings, and the

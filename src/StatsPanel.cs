@@ -272,6 +272,11 @@ public class StatsPanel : MonoBehaviour {
 		// until UpdateBuildingsAmount next runs.
 		StatsManager.languageManager.OnChangeLanguage += SetupLocalizationTexts;
 	}
+
+	void OnDestroy(){
+		if (SmartLocalization.LanguageManager.HasInstance)
+			SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= SetupLocalizationTexts;
+	}
     /// <summary>
     /// Each localized pattern is fetched once and uppercased, using the current culture, so the
     /// per-row formatting does no lookups. The optional parameter matches the language-change

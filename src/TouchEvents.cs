@@ -157,7 +157,7 @@ public class TouchEvents : MonoBehaviour
 			}
 
 			// Fires every frame while one finger is down; subscribers filter by phase themselves.
-			OnTouch(touch, hit, touchMoved, canTouch);
+			OnTouch?.Invoke(touch, hit, touchMoved, canTouch);
 		}
 
 
