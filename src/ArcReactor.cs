@@ -30,8 +30,8 @@ public class ArcReactor : Building
     bool canTouch;
     Collider2D myCollider;
 
-    Vector2 barFullScale;
-    Vector2 barEmptyScale;
+    Vector2 barEmptyPosition;
+    Vector2 barFullPosition;
 
     void Awake()
     {
@@ -47,10 +47,10 @@ public class ArcReactor : Building
         // bought.
         lifetime = statsManager.arcReactor.lifeTime;
 
-        // Bar positions for full and empty life; UpdateLifeBar lerps between them by the fraction
+        // Bar positions for empty and full life; UpdateLifeBar lerps between them by the fraction
         // of lifetime left.
-        barFullScale = new Vector2(-12.5f, -12.8f);
-        barEmptyScale = new Vector2(0, -12.8f);
+        barEmptyPosition = new Vector2(-12.5f, -12.8f);
+        barFullPosition = new Vector2(0, -12.8f);
 
         myCollider = GetComponent<Collider2D>();
 
@@ -143,7 +143,7 @@ public class ArcReactor : Building
         // Fraction of life left, from 1 when full to 0 when spent; for example 30 of 120 seconds
         // gives 0.25.
         lifeTimebarTimer = (float)lifetime / (float)statsManager.arcReactor.lifeTime;
-        barPosition = Vector2.Lerp(barFullScale, barEmptyScale, lifeTimebarTimer);
+        barPosition = Vector2.Lerp(barEmptyPosition, barFullPosition, lifeTimebarTimer);
         // Scale runs from (0,1) when spent to (1,1) when full, so only the width shrinks.
         barScale = Vector2.Lerp(Vector2.up, Vector2.one, lifeTimebarTimer);
         lifeBar.transform.localPosition = barPosition;

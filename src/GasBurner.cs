@@ -34,8 +34,8 @@ public class GasBurner : Building
         gui = Camera.main.GetComponent<GUI>();
 
         lifetime = statsManager.gasBurner.lifeTime;
-        a = new Vector2(-12.5f, -12.8f);
-        b = new Vector2(0f, -12.8f);
+        barEmptyPosition = new Vector2(-12.5f, -12.8f);
+        barFullPosition = new Vector2(0f, -12.8f);
 
         myCollider = GetComponent<Collider2D>();
         TouchEvents.OnTouch += OnTouch;
@@ -117,12 +117,12 @@ public class GasBurner : Building
         }
     }
 
-    Vector2 a;
-    Vector2 b;
+    Vector2 barEmptyPosition;
+    Vector2 barFullPosition;
     public void UpdateLifeBar()
     {
         lifeTimebarTimer = (float)lifetime / (float)statsManager.gasBurner.lifeTime;
-        barPosition = Vector2.Lerp(a, b, lifeTimebarTimer);                            //tworzy pozycjê dla lifebara lerpuj¹c miêdzy -12.8f a 0f 
+        barPosition = Vector2.Lerp(barEmptyPosition, barFullPosition, lifeTimebarTimer);                            //tworzy pozycjê dla lifebara lerpuj¹c miêdzy -12.8f a 0f 
         barScale = Vector2.Lerp(Vector2.up, Vector2.one, lifeTimebarTimer);
         lifeBar.transform.localPosition = barPosition;                                  //przenosi lifebar do pozycji
         lifeBar.transform.localScale = barScale;                                        //skaluje go 

@@ -29,8 +29,8 @@ public class SolarPanel : Building
 		sound = Sound.Instance;
 		gui = Camera.main.GetComponent<GUI> ();
 		lifetime = statsManager.solarPanel.lifeTime;
-		a = new Vector2 (-12.5f, -12.8f);
-		b = new Vector2 (0, -12.8f);
+		barEmptyPosition = new Vector2 (-12.5f, -12.8f);
+		barFullPosition = new Vector2 (0, -12.8f);
 		myCollider = GetComponent<Collider2D> ();
 
 		// Every panel hears every touch, so the hit check below filters to this collider;
@@ -106,8 +106,8 @@ public class SolarPanel : Building
 
 
 
-	Vector2 a;
-	Vector2 b;
+	Vector2 barEmptyPosition;
+	Vector2 barFullPosition;
 
 	public void UpdateLifeBar ()
 	{
@@ -115,7 +115,7 @@ public class SolarPanel : Building
 		lifeTimebarTimer = (float)(lifetime) / (float)(statsManager.solarPanel.lifeTime);
 		// At half life the bar sits at (-6.25, -12.8) with scale (0.5, 1); x shrinks toward 0 as
 		// life runs out.
-		barPosition=Vector2.Lerp (a, b, lifeTimebarTimer);
+		barPosition=Vector2.Lerp (barEmptyPosition, barFullPosition, lifeTimebarTimer);
 		barScale = Vector2.Lerp (Vector2.up, Vector2.one, lifeTimebarTimer);
 		lifeBar.transform.localPosition = barPosition;
 		lifeBar.transform.localScale = barScale;

@@ -27,8 +27,8 @@ public class WindTurbine : Building
 		sound = Sound.Instance;
 		gui = Camera.main.GetComponent<GUI> ();
 		lifetime = statsManager.windTurbine.lifeTime;
-		a = new Vector2 (-12.5f, -12.8f);
-		b = new Vector2 (0, -12.8f);
+		barEmptyPosition = new Vector2 (-12.5f, -12.8f);
+		barFullPosition = new Vector2 (0, -12.8f);
 
 		TouchEvents.OnTouch += OnTouch;
 	}
@@ -80,13 +80,13 @@ public class WindTurbine : Building
 		}
 	}
 
-	Vector2 a;
-	Vector2 b;
+	Vector2 barEmptyPosition;
+	Vector2 barFullPosition;
 
 	public void UpdateLifeBar ()
 	{
 		lifeTimebarTimer = (float)(lifetime) / (float)(statsManager.windTurbine.lifeTime);
-		barPosition = Vector2.Lerp (a, b, lifeTimebarTimer);
+		barPosition = Vector2.Lerp (barEmptyPosition, barFullPosition, lifeTimebarTimer);
 		barScale = Vector2.Lerp (Vector2.up, Vector2.one, lifeTimebarTimer);
 		lifeBar.transform.localPosition = barPosition;
 		lifeBar.transform.localScale = barScale;
