@@ -140,7 +140,7 @@ public class BuildingSystem : MonoBehaviour
 
         // The "newData" key selects the list-based save; without it the older per-cell arrays are
         // read.
-        if (PlayerPrefs.HasKey("newData"))
+        if (PlayerPrefs.HasKey(GameData.NEW_SAVE_KEY))
         {
             NewLoad();
         }
@@ -207,7 +207,7 @@ public class BuildingSystem : MonoBehaviour
 
     public void NewLoad()
     {
-        if (PlayerPrefs.HasKey("newData"))
+        if (PlayerPrefs.HasKey(GameData.NEW_SAVE_KEY))
         {
             // Clears the list first so loaded buildings are not added on top of any already
             // present.

@@ -93,13 +93,13 @@ public class CoalBurner : Building
             if (lifetime > 0)
             {
                 spriteRenderer.color = activeColor;
-                foreach (GameObject _generator in plantManager.generators)
+                foreach (GameObject generator in plantManager.generators)
                 {
-                    if (_generator != null)
+                    if (generator != null)
                     {
                         // The heat is split evenly across the linked generators, e.g. 10 heat and
                         // 2 generators give 5 each.
-                        _generator.GetComponent<Generator1>().AddHeat(statsManager.coalBurner.heatProduction / plantManager.generatorsAmount, this.gameObject);
+                        generator.GetComponent<Generator1>().AddHeat(statsManager.coalBurner.heatProduction / plantManager.generatorsAmount, this.gameObject);
                     }
                 }
 				UpdateLifeBar();

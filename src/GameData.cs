@@ -190,14 +190,14 @@ public class GameData : MonoBehaviour {
     }
 
     bool SaveNormalExists() {
-        bool exists = File.Exists(Application.persistentDataPath + Path.DirectorySeparatorChar + "gameData.dat");
+        bool exists = File.Exists(SaveNormalPath());
         if (!exists)
             GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, "Save Normal doesnt exists: " + SaveNormalPath());
         return exists;
     }
 
     bool SaveNormalCopyExists() {
-        bool exists = File.Exists(Application.persistentDataPath + Path.DirectorySeparatorChar + "gameDataCopy.dat");
+        bool exists = File.Exists(SaveNormalCopyPath());
         if (!exists)
             GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, "Save Normal Copy doesnt exists: " + SaveNormalCopyPath());
         return exists;
@@ -284,18 +284,15 @@ public class GameData : MonoBehaviour {
     }
 
     string SaveOnQuitPath() {        
-        string path = Path.Combine(Application.persistentDataPath, "gameDataQuit.dat");
-        return path;
+        return Path.Combine(Application.persistentDataPath, "gameDataQuit.dat");
     }
 
     string SaveNormalPath() {
-        string path = Path.Combine(Application.persistentDataPath, "gameData.dat");
-        return path;
+        return Path.Combine(Application.persistentDataPath, "gameData.dat");
     }
 
     string SaveNormalCopyPath() {
-        string path = Path.Combine(Application.persistentDataPath, "gameDataCopy.dat");
-        return path;
+        return Path.Combine(Application.persistentDataPath, "gameDataCopy.dat");
     }   
 
     void DeleteAllSaves() {

@@ -143,7 +143,7 @@ public class MapUnlockSystem : MonoBehaviour
         }
         else
         {
-            StartCoroutine(gui.ShowMessage((StatsManager.languageManager.GetTextValue("STRING_MESSAGES_NOTENOUGHMONEY") as string).ToUpper()));
+            StartCoroutine(gui.ShowMessage(StatsManager.languageManager.GetTextValue("STRING_MESSAGES_NOTENOUGHMONEY").ToUpper()));
         }
     }
 

@@ -82,7 +82,7 @@ public class NuclearReactor : Building
             }
             else
             {
-                StartCoroutine(gui.ShowMessage((StatsManager.languageManager.GetTextValue("STRING_MESSAGES_NOTENOUGHMONEY") as string).ToUpper()));
+                StartCoroutine(gui.ShowMessage(StatsManager.languageManager.GetTextValue("STRING_MESSAGES_NOTENOUGHMONEY").ToUpper()));
             }
         }
     }

@@ -101,8 +101,8 @@ public class Octopus : MonoBehaviour
         upgradePrice = (1000 * Mathf.Pow(4, statsManager.octopusLvl));
         offerPanelAnim.SetTrigger("Show");
 
-        currentLVL.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL") as string).ToUpper() + ": " + statsManager.octopusLvl.ToString());
-        currentBonus.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS") as string).ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
+        currentLVL.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL").ToUpper() + ": " + statsManager.octopusLvl.ToString());
+        currentBonus.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS").ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
         upgradePriceTxt.text = (gui.IntegerSystem(upgradePrice, true) + "$");
     }
 
@@ -129,8 +129,8 @@ public class Octopus : MonoBehaviour
             StartCoroutine(Counter());
 
             upgradePrice = (1000 * Mathf.Pow(4, statsManager.octopusLvl));
-            currentLVL.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL") as string).ToUpper() + ": " + statsManager.octopusLvl.ToString());
-            currentBonus.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS") as string).ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
+            currentLVL.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL").ToUpper() + ": " + statsManager.octopusLvl.ToString());
+            currentBonus.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS").ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
             upgradePriceTxt.text = (gui.IntegerSystem(upgradePrice, true) + "$");
 
             savingScript.SaveAllData();
@@ -160,8 +160,8 @@ public class Octopus : MonoBehaviour
         StartCoroutine(Counter());
 
         upgradePrice = (1000 * Mathf.Pow(4, statsManager.octopusLvl));
-        currentLVL.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL") as string).ToUpper() + ": " + statsManager.octopusLvl.ToString());
-        currentBonus.text = ((StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS") as string).ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
+        currentLVL.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_CURRENTLVL").ToUpper() + ": " + statsManager.octopusLvl.ToString());
+        currentBonus.text = (StatsManager.languageManager.GetTextValue("STRING_ACTION_OCTOPUS_BONUS").ToUpper() + ": +" + statsManager.octopusOfficeBonus.ToString() + "%");
         upgradePriceTxt.text = (gui.IntegerSystem(upgradePrice, true) + "$");
 
         savingScript.SaveAllData();

@@ -143,9 +143,7 @@ public class ResearchGUI : MonoBehaviour {
             }
         }
 
-        GameObject tmp = buttons[actualNumber].gameObject;
-
-        Destroy(tmp.gameObject);
+        Destroy(buttons[actualNumber].gameObject);
         buttons.RemoveAt(actualNumber);
 
         RecalculatePos();    

@@ -144,8 +144,7 @@ public class SavingScript : MonoBehaviour
 
 	public string LoadNamewithoutVector2 (string name)
 	{
-		String loadedName = (PlayerPrefs.GetString (name));
-		return loadedName;
+		return PlayerPrefs.GetString (name);
 
 	}
 

@@ -19,7 +19,6 @@ public class Serializer
 		if (File.Exists (filename)) {
 			try {
 				using (Stream s = File.OpenRead (filename)) {
-					BinaryFormatter bf = new BinaryFormatter ();
 					return bf.Deserialize (s) as T;
 				}
 			} catch (Exception e) {
@@ -32,7 +31,6 @@ public class Serializer
 	public static void SavetoFile<T> (string filename, T data) where T: class
 	{
 		using (Stream s = File.Create (filename)) {
-			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Serialize (s, data);
 		}
 	}

@@ -122,7 +122,7 @@ public class TouchEvents : MonoBehaviour
 					// Converts a pixel drag to world units: the visible height is twice
 					// orthographicSize, so a 100-pixel drag at size 400 on a 1000-pixel-tall
 					// screen moves 80 units, against the finger.
-					transform.position += transform.TransformDirection((Vector3)((lastCameraPosition - newPos) * Camera.main.orthographicSize / Camera.main.pixelHeight * 2f));
+					transform.position += transform.TransformDirection((lastCameraPosition - newPos) * Camera.main.orthographicSize / Camera.main.pixelHeight * 2f);
 					lastCameraPosition = newPos;
 				}
 			}
@@ -182,7 +182,7 @@ public class TouchEvents : MonoBehaviour
 				touchOne = new Vector2 (touch[0].position.x / Screen.width, touch[0].position.y / Screen.height);
 				touchTwo = new Vector2 (touch[1].position.x / Screen.width, touch[1].position.y / Screen.height);
 
-				Vector3 vec = touchOnePrev - touchTwoPrev; ;
+				Vector3 vec = touchOnePrev - touchTwoPrev;
 				var oldMag = vec.magnitude;
 
 				var newMag = (touchOne - touchTwo).magnitude;
