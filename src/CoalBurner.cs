@@ -74,7 +74,7 @@ public class CoalBurner : Building
                         gui.UpdateTexts("MoneyText");
 
                         // Resets to the full lifetime and charges the build price again.
-                        lifetime = (float)statsManager.coalBurner.lifeTime;
+                        lifetime = statsManager.coalBurner.lifeTime;
 
                         sound.PlaceFrameAndRenewSound();
                     }

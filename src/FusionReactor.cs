@@ -105,13 +105,13 @@ public class FusionReactor : Building
             if (lifetime > 0)
             {
                 spriteRenderer.color = activeColor;
-                foreach (var reactor in plantManager.generators)
+                foreach (var generator in plantManager.generators)
                 {
                     // Generator slots can hold destroyed objects, so null entries are skipped
                     // rather than dereferenced.
-                    if (reactor != null)
+                    if (generator != null)
                     {
-                        reactor.GetComponent<Generator1>().AddHeat(statsManager.fusionReactor.heatProduction / plantManager.generatorsAmount, gameObject);
+                        generator.GetComponent<Generator1>().AddHeat(statsManager.fusionReactor.heatProduction / plantManager.generatorsAmount, gameObject);
                     }
                 }
                 UpdateLifeBar();

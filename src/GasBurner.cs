@@ -65,7 +65,7 @@ public class GasBurner : Building
                                     spriteRenderer.color = activeColor;
                                     statsManager.money -= statsManager.gasBurner.price;
                                     gui.UpdateTexts("MoneyText");
-                                    lifetime = (float)statsManager.gasBurner.lifeTime;
+                                    lifetime = statsManager.gasBurner.lifeTime;
                                     sound.PlaceFrameAndRenewSound();
                                 }
                                 else
